@@ -143,11 +143,11 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             int shenhe = buser.ModeleState(m1.TableName, DataConverter.CLng(md_id));
             if (shenhe == 1)
             {
-                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 13);
+                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 12);
             }
             else
             {
-                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 12);
+                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 13);
             }
 
         }

@@ -23,7 +23,7 @@ tests/bin/Tests.dll: $(wildcard tests/*.cs)
 	mkdir -p tests/bin
 	mcs -target:library -pkg:nunit $(REFS) -out:$@ $^
 
-test: all tests/bin/Tests.dll
+test: $(DLL) tests/bin/Tests.dll
 	rm -f $(DB) && $(MAKE) $(DB)
 	$(FASTCGI) & fastcgi=$$!; $(NGINX) & nginx=$$!; \
 	nunit-console -nologo tests/bin/Tests.dll; rc=$$?; kill $$fastcgi $$nginx; exit $$rc

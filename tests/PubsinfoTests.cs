@@ -135,6 +135,7 @@ public class PubsinfoTests
         Assert.AreEqual("甲", Titles(PostBack("Pubid=1&pageSize=2", "DropDownList1", "DropDownList1", "2")));
         StringAssert.EndsWith("?Pubid=1&type=&pageSize=2&Currentpage=0", PostBack("Pubid=1", "txtPage", "txtPage", "2"));
         StringAssert.Contains("value=\"20\"", Send("Pubid=1&pageSize="));
+        Assert.AreEqual("丙,乙", Titles(PostBack("Pubid=1&pageSize=2&Currentpage=2", "Egv$ctl02$lnkDel")));
     }
 
     [Test]

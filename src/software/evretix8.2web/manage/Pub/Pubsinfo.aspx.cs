@@ -376,6 +376,11 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             cc.CurrentPageIndex = Convert.ToInt32(dropValue) - 1;
             DropDownList1.SelectedValue = dropValue;
         }
+        //页码超出总页数时(如删光最后一页)显示最后一页
+        if (CPage > cc.PageCount)
+        {
+            CPage = cc.PageCount;
+        }
         if (CPage > 0)
         {
             cc.CurrentPageIndex = CPage - 1;

@@ -14,7 +14,7 @@ namespace EvreTix.BLL
         /// <summary>
         /// 取互动信息,新的在前:111所有信息,15已审核,14未审核,13信息id的回复;表不可读时返回null
         /// </summary>
-        public DataTable GetUserModeInfo(string tableName, int id, int type)
+        public DataTable GetUserModelInfo(string tableName, int id, int type)
         {
             string where = "ParentID=0";
             switch (type)
@@ -42,7 +42,7 @@ namespace EvreTix.BLL
         /// <summary>
         /// 取审核状态:1已审核,0未审核
         /// </summary>
-        public int ModeleState(string tableName, int id)
+        public int ModelState(string tableName, int id)
         {
             DataTable dt = SqlHelper.ExecuteTable("select PubStart from " + tableName + " where ID=@id", new SqliteParameter("@id", id));
             return dt.Rows.Count > 0 ? DataConverter.CLng(dt.Rows[0]["PubStart"].ToString()) : 0;
@@ -51,7 +51,7 @@ namespace EvreTix.BLL
         /// <summary>
         /// 设置审核状态:13审核,12取消审核
         /// </summary>
-        public void DelModelInfo2(string tableName, int id, int type)
+        public void SetModelState(string tableName, int id, int type)
         {
             SqlHelper.ExecuteSql("update " + tableName + " set PubStart=@start where ID=@id",
                 new SqliteParameter("@start", type == 13 ? 1 : 0), new SqliteParameter("@id", id));

@@ -24,7 +24,7 @@ namespace EvreTix.Common
         /// <summary>
         /// 后台访问规则:设置了ManageIP时,只允许其中的IP访问
         /// </summary>
-        public static void AccessRulo()
+        public static void AccessRule()
         {
             string ips = ConfigurationManager.AppSettings["ManageIP"];
             string ip = HttpContext.Current.Request.UserHostAddress;

@@ -22,7 +22,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
     private int temppage;
     protected void Page_Load(object sender, EventArgs e)
     {
-        function.AccessRulo();
+        function.AccessRule();
         B_Admin badmin = new B_Admin();
         badmin.CheckIsLogin();
 
@@ -140,14 +140,14 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             int modelid = DataConverter.CLng(ViewState["ModelID"].ToString());
 
             M_ModelInfo m1 = bmodel.GetModelById(modelid);
-            int shenhe = buser.ModeleState(m1.TableName, DataConverter.CLng(md_id));
+            int shenhe = buser.ModelState(m1.TableName, DataConverter.CLng(md_id));
             if (shenhe == 1)
             {
-                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 12);
+                buser.SetModelState(m1.TableName, DataConverter.CLng(md_id), 12);
             }
             else
             {
-                buser.DelModelInfo2(m1.TableName, DataConverter.CLng(md_id), 13);
+                buser.SetModelState(m1.TableName, DataConverter.CLng(md_id), 13);
             }
 
         }
@@ -221,7 +221,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
                 int modelid = DataConverter.CLng(ViewState["ModelID"].ToString());
                 M_ModelInfo m1 = bmodel.GetModelById(modelid);
 
-                buser.DelModelInfo2(m1.TableName, sid, 12);
+                buser.SetModelState(m1.TableName, sid, 12);
 
 
             }
@@ -248,7 +248,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
 
                 int modelid = DataConverter.CLng(ViewState["ModelID"].ToString());
                 M_ModelInfo m1 = bmodel.GetModelById(modelid);
-                buser.DelModelInfo2(m1.TableName, sid, 13);
+                buser.SetModelState(m1.TableName, sid, 13);
             }
         }
 
@@ -273,7 +273,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             modelid = 0;
         }
         M_ModelInfo m1 = bmodel.GetModelById(DataConverter.CLng(modelid.ToString()));
-        DataTable dt = buser.GetUserModeInfo(m1.TableName, (DataConverter.CLng(id)), 13);
+        DataTable dt = buser.GetUserModelInfo(m1.TableName, (DataConverter.CLng(id)), 13);
 
         if (dt != null)
         {
@@ -300,19 +300,19 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             {
                 case 1://所有信息
 
-                    DataTable dtp = buser.GetUserModeInfo(m1.TableName, 9, 111);
+                    DataTable dtp = buser.GetUserModelInfo(m1.TableName, 9, 111);
                     GridPage(dtp);
                     break;
                 case 2://审核
-                    DataTable dt = buser.GetUserModeInfo(m1.TableName, 9, 15);
+                    DataTable dt = buser.GetUserModelInfo(m1.TableName, 9, 15);
                     GridPage(dt);
                     break;
                 case 3://未审核
-                    DataTable dtl = buser.GetUserModeInfo(m1.TableName, 9, 14);
+                    DataTable dtl = buser.GetUserModelInfo(m1.TableName, 9, 14);
                     GridPage(dtl);
                     break;
                 default:
-                    DataTable dt3 = buser.GetUserModeInfo(m1.TableName, 9, 111);
+                    DataTable dt3 = buser.GetUserModelInfo(m1.TableName, 9, 111);
                     GridPage(dt3);
                     break;
             }

@@ -94,14 +94,14 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
     {
         for (int i = 0; i <= Egv.Rows.Count - 1; i++)
         {
-            CheckBox CheckBox1 = (CheckBox)Egv.Rows[i].FindControl("chkSel");
+            CheckBox chkSel = (CheckBox)Egv.Rows[i].FindControl("chkSel");
             if (CheckBox2.Checked)
             {
-                CheckBox1.Checked = true;
+                chkSel.Checked = true;
             }
             else
             {
-                CheckBox1.Checked = false;
+                chkSel.Checked = false;
             }
 
         }
@@ -338,10 +338,10 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
     /// <summary>
     /// 换页的处理
     /// </summary>
-    /// <param name="Cll">table数据</param>
-    public void GridPage(DataTable Cll)
+    /// <param name="dt">table数据</param>
+    public void GridPage(DataTable dt)
     {
-        Session["GridPage"] = Cll;
+        Session["GridPage"] = dt;
         if (Request.Form["DropDownList1"] != null)
         {
             temppage = Convert.ToInt32(Request.Form["DropDownList1"]);
@@ -357,7 +357,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             CPage = 1;
         }
         //把DataTable数据给个中间变量cc ，和假的PagedDataSource
-        cc.DataSource = Cll.DefaultView;
+        cc.DataSource = dt.DefaultView;
         //设置分页格式    
         if (ViewState["pageSize"] != null && !"".Equals(ViewState["pageSize"]))
         {
@@ -388,7 +388,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         Egv.DataSource = cc;
         Egv.DataBind();
 
-        Allnum.Text = Cll.DefaultView.Count.ToString();
+        Allnum.Text = dt.DefaultView.Count.ToString();
         int Tpg = cc.PageCount;
         int cpg = cc.CurrentPageIndex;
         int UPg = CPage - 1;
@@ -406,11 +406,11 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         if (UPg <= 0)
         {
             UPg = 0;
-            Nextpage.Enabled = false;
+            Uppage.Enabled = false;
         }
         else
         {
-            Nextpage.Enabled = true;
+            Uppage.Enabled = true;
         }
         string pubid = HttpUtility.UrlEncode(Request.QueryString["Pubid"]);
         string _type = HttpUtility.UrlEncode(Request.QueryString["type"]);
@@ -418,14 +418,14 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         //首页
         Toppage.Text = " <a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=0>首页</a>";
         //上一页
-        Nextpage.Text = "<a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + UPg.ToString() + ">上一页</a>";
+        Uppage.Text = "<a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + UPg.ToString() + ">上一页</a>";
         //下一页
         Downpage.Text = "<a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + DPg.ToString() + ">下一页</a>";
         //尾页
         Endpage.Text = " <a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + maxPg.ToString() + ">尾页</a>";
         //停留当前页
         Nowpage.Text = CPage.ToString();
-        PageSize.Text = Tpg.ToString();
+        PageCount.Text = Tpg.ToString();
         txtPage.Text = cc.PageSize.ToString();
         DropDownList1.Items.Clear(); //清空下列列表
         for (int i = 1; i <= Tpg; i++)

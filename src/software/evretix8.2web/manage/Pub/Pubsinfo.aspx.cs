@@ -37,7 +37,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             }
             ViewState["pubid"] = Pubid.ToString();
             ViewState["PubName"] = modelpub.PubName;
-            string modelid = (modelpub.PubModelID == 0) ? "0" : modelpub.PubModelID.ToString();
+            string modelid = modelpub.PubModelID.ToString();
 
             if (DataConverter.CLng(modelid) <= 0)//没有传入模型ID,则取第一个未删除的模型
             {
@@ -51,7 +51,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
                     function.WriteErrMsg("无模块信息");
                 }
             }
-            string type =Request.QueryString["type"] == null ? "0" : Request.QueryString["type"].ToString();
+            string type =Request.QueryString["type"] == null ? "0" : Request.QueryString["type"];
             M_ModelInfo modelinfo = bmodel.GetModelById(DataConverter.CLng(modelid));
 
             int nodeid = Request.QueryString["nodeid"] == null ? 0 : DataConverter.CLng(Request.QueryString["nodeid"]);
@@ -63,15 +63,14 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
             else
             {
                 B_Node bll = new B_Node();
-                M_Node nodemodel = new M_Node();
-                nodemodel = bll.GetNodeXML(nodeid);
+                M_Node nodemodel = bll.GetNodeXML(nodeid);
                 Label1.Text = "<span>互动信息管理</span> &gt;&gt; <span>" + nodemodel.NodeName;
                 HiddenNode.Value = "&nodeid=" + nodeid;
             }
-            HdnModelID.Value = modelid.ToString();
+            HdnModelID.Value = modelid;
             HiddenType.Value = type;
             HiddenPubid.Value = Pubid.ToString();
-            ViewState["ModelID"] = modelid.ToString();
+            ViewState["ModelID"] = modelid;
             ViewState["cType"] = "1";
             if (Request.Form["DropDownList1"] != null)
             {
@@ -132,7 +131,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
     {
         if (e.CommandName == "View")
         {
-            Page.Response.Redirect("PubView.aspx?ID=" + e.CommandArgument.ToString() + "&Pubid=" + HiddenPubid.Value.ToString() + HiddenNode.Value);
+            Page.Response.Redirect("PubView.aspx?ID=" + e.CommandArgument.ToString() + "&Pubid=" + HiddenPubid.Value + HiddenNode.Value);
         }
         if (e.CommandName == "Audit")
         {
@@ -161,7 +160,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         }
         if (e.CommandName == "Edit")
         {
-            Page.Response.Redirect("EditPub.aspx?ID=" + e.CommandArgument.ToString() + "&small=pubs&Pubid=" + HiddenPubid.Value.ToString() + HiddenNode.Value);
+            Page.Response.Redirect("EditPub.aspx?ID=" + e.CommandArgument.ToString() + "&small=pubs&Pubid=" + HiddenPubid.Value + HiddenNode.Value);
         }
         RepNodeBind();
     }
@@ -272,7 +271,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         {
             modelid = 0;
         }
-        M_ModelInfo m1 = bmodel.GetModelById(DataConverter.CLng(modelid.ToString()));
+        M_ModelInfo m1 = bmodel.GetModelById(modelid);
         DataTable dt = buser.GetUserModelInfo(m1.TableName, (DataConverter.CLng(id)), 13);
 
         if (dt != null)
@@ -390,10 +389,8 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
 
         Allnum.Text = dt.DefaultView.Count.ToString();
         int Tpg = cc.PageCount;
-        int cpg = cc.CurrentPageIndex;
         int UPg = CPage - 1;
         int DPg = CPage + 1;
-        int maxPg = Tpg;
         if (Tpg <= CPage)
         {
             DPg = Tpg;
@@ -422,7 +419,7 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         //下一页
         Downpage.Text = "<a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + DPg.ToString() + ">下一页</a>";
         //尾页
-        Endpage.Text = " <a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + maxPg.ToString() + ">尾页</a>";
+        Endpage.Text = " <a href=?Pubid=" + pubid + "&type=" + _type + "&pageSize=" + pageSizeParam + "&Currentpage=" + Tpg.ToString() + ">尾页</a>";
         //停留当前页
         Nowpage.Text = CPage.ToString();
         PageCount.Text = Tpg.ToString();
@@ -443,8 +440,8 @@ public partial class manage_Pub_Pubsinfo : CustomerPageAction
         RepNodeBind();
         if (Request.Form["DropDownList1"] != null)
         {
-            DropDownList1.SelectedValue = Request.Form["DropDownList1"].ToString();
-            Nowpage.Text = Request.Form["DropDownList1"].ToString();
+            DropDownList1.SelectedValue = Request.Form["DropDownList1"];
+            Nowpage.Text = Request.Form["DropDownList1"];
         }
     }
 
